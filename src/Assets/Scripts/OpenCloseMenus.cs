@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class OpenCloseMenus : MonoBehaviour {
+
+	CanvasGroup canvasRaycast;
+
+	void Start () 
+	{
+		canvasRaycast = transform.gameObject.GetComponent<CanvasGroup>();
+	}
+	
+	public void lancerAnim(bool toto)
+	{
+		if (toto)
+        	GetComponent<Animation>().Play("AnimMenusDeroulants");
+		else
+			GetComponent<Animation>().Play("AnimMenusDeroulantsReverse");
+        if(canvasRaycast!=null)
+            canvasRaycast.blocksRaycasts=toto; 
+	}
+}
