@@ -28,7 +28,7 @@ public class savePHP : MonoBehaviour {
 	/// </summary>
 
 	private string urlEnvoyee;
-	private string url = "http://app-server.example/";
+	public string url = "http://app-server.example/";
 	private WWWForm form;
 
 	

@@ -11,7 +11,7 @@ public class takeScreenshot : MonoBehaviour
     public CanvasGroup conteneurAlerte;
     public GameObject panneauWait;
 
-    private string screenShotURL = "http://uploads.example/upload_file.php";
+    public string screenShotURL = "http://uploads.example/upload_file.php";
 
     void Start()
     {
