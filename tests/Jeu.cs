@@ -25,5 +25,18 @@ public abstract class Jeu
 			Hote.Executer(ligne);
 	}
 
+	protected static void Inserer(params int[] indices)
+	{
+		foreach (int i in indices)
+			Commandes("click ToggleChoix-" + Modules.listeNiveaux[i] + "-" + i, "click BoutonInserer");
+	}
+
+	protected static void Selectionner(params objet[] modules)
+	{
+		foreach (objet module in modules)
+			module.razCetObjet(false);
+		Composant<Global>().majBoutons(true);
+	}
+
 	protected static objet[] Modules3D() => Trouver("ObjetsScene").GetComponentsInChildren<objet>();
 }

@@ -121,8 +121,8 @@ public class Sol : MonoBehaviour {
 		posGrille.z			= posSol.z;
 		grille.transform.position	= posGrille;
 
-		scriptGlobal.dimTerrainX	= posSol.x;
-		scriptGlobal.dimTerrainY	= posSol.z;
+		scriptGlobal.dimTerrainX	= scaleSol.x;
+		scriptGlobal.dimTerrainY	= scaleSol.z;
 		modifCotesTerrain( scaleSol );
 	}
 

@@ -714,7 +714,7 @@ public class Global : MonoBehaviour
 
     public void switchSaveAndQuit()
     {
-        saveAndQuit = false;
+        saveAndQuit = true;
     }
 
     public void swithGlobal()
