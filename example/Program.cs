@@ -18,6 +18,7 @@ PlayerLoop.Frame();
 string ligne;
 while (!PlayerLoop.QuitRequested && (ligne = Console.ReadLine()) != null)
 	Hote.Executer(ligne);
+PlayerLoop.Frame(); // les requêtes en cours se terminent avant la fin
 
 public static class Hote
 {

@@ -1,4 +1,11 @@
+using System;
+using System.IO;
 using System.Linq;
+using System.Net.Http;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting.Server;
+using Microsoft.AspNetCore.Hosting.Server.Features;
+using Microsoft.Extensions.DependencyInjection;
 using UnityEngine;
 using Xunit;
 
@@ -7,8 +14,19 @@ using Xunit;
 // Chaque test part d'une scène neuve, statiques remis à zéro par Global.restartGame, et la pilote comme l'exemple.
 public abstract class Jeu
 {
+	// Le serveur de remplacement, démarré une fois sur un port libre de la boucle locale
+	static readonly Lazy<string> serveur = new Lazy<string>(() =>
+	{
+		WebApplication app = Serveur.Creer(new[] { "--urls", "http://127.0.0.1:0" });
+		app.StartAsync().Wait();
+		return app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First() + "/";
+	});
+	protected readonly StringWriter sortie = new StringWriter();
+
 	protected Jeu()
 	{
+		Console.SetOut(TextWriter.Synchronized(sortie));
+		Scene.url = serveur.Value;
 		new GameObject("Reinitialisation").AddComponent<Global>().restartGame();
 		PlayerLoop.LoadScene(Scene.Construire);
 		PlayerLoop.Frame();
@@ -37,6 +55,17 @@ public abstract class Jeu
 			module.razCetObjet(false);
 		Composant<Global>().majBoutons(true);
 	}
+
+	protected static string CreerProjet()
+	{
+		Commandes("call BoutonNouveauProjet accueil.nouveauProjet", "set InputTelephone 612345678", "call InputTelephone accueil.testerPhone 612345678",
+			"set InputCP 75011", "call InputCP accueil.testerCP 75011", "set InputVille Paris", "call InputVille accueil.entrerVille Paris",
+			"call BoutonValiderInfos savePHP.saveProject");
+		return Composant<savePHP>().codeProjet;
+	}
+
+	protected static string Page(string page, string formulaire) =>
+		new HttpClient().PostAsync(serveur.Value + page + ".php", new StringContent(formulaire, null, "application/x-www-form-urlencoded")).Result.Content.ReadAsStringAsync().Result;
 
 	protected static objet[] Modules3D() => Trouver("ObjetsScene").GetComponentsInChildren<objet>();
 }
