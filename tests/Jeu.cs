@@ -67,5 +67,12 @@ public abstract class Jeu
 	protected static string Page(string page, string formulaire) =>
 		new HttpClient().PostAsync(serveur.Value + page + ".php", new StringContent(formulaire, null, "application/x-www-form-urlencoded")).Result.Content.ReadAsStringAsync().Result;
 
+	// La souris sur le point du monde vu par la caméra 2D, décalée de dx, dy pixels
+	protected static void Souris(string action, Vector3 monde, float dx = 0f, float dy = 0f)
+	{
+		Vector3 ecran = Camera.main.WorldToScreenPoint(monde);
+		Commandes(FormattableString.Invariant($"mouse {action} {ecran.x + dx} {ecran.y + dy}"));
+	}
+
 	protected static objet[] Modules3D() => Trouver("ObjetsScene").GetComponentsInChildren<objet>();
 }
