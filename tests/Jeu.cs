@@ -27,10 +27,19 @@ public abstract class Jeu
 	{
 		Console.SetOut(TextWriter.Synchronized(sortie));
 		Scene.url = serveur.Value;
+		Global.bAdmin = false;
 		new GameObject("Reinitialisation").AddComponent<Global>().restartGame();
 		PlayerLoop.LoadScene(Scene.Construire);
 		PlayerLoop.Frame();
 		PlayerLoop.Errors.Clear();
+	}
+
+	// La version du personnel : Global.bAdmin est posé avant que la scène ne démarre
+	protected static void Administration()
+	{
+		Global.bAdmin = true;
+		PlayerLoop.LoadScene(Scene.Construire);
+		PlayerLoop.Frame();
 	}
 
 	protected static T Composant<T>() => Scene.objets.Values.Select(o => o.GetComponent<T>()).First(c => c != null);
