@@ -38,6 +38,7 @@ public class CaptureTests : Jeu
 	public void CaptureEnregistreeSurLeDisqueEnAdministration()
 	{
 		string maison = Directory.CreateTempSubdirectory().FullName, avant = Environment.GetEnvironmentVariable("HOME");
+		Directory.CreateDirectory(maison + "/Documents");
 		Environment.SetEnvironmentVariable("HOME", maison);
 		try
 		{

@@ -38,22 +38,21 @@ public class SolEtVuesTests : Jeu
 	}
 
 	[Fact]
-	public void TerrainLibreCoupeRevientAuCentre()
+	public void TerrainLibreJamaisSous3MetresPuisRevientAuCentre()
 	{
+		Commandes("click ToggleTerrainLibre");
+		Assert.Equal(new Vector3(3f, 1f, 3f), Trouver("Sol").transform.localScale);
 		Inserer(0);
 		Modules3D()[0].transform.position = new Vector3(50f, 0f, 80f);
-		Commandes("click ToggleTerrainLibre");
+		Commandes("wait 0.02");
 		Assert.Equal(new Vector3(7f, 1f, 10.5f), Trouver("Sol").transform.localScale);
 		Assert.Equal(new Vector3(35f, 0f, 52.5f), Trouver("Sol").transform.position);
-		Modules3D()[0].transform.position = Vector3.zero;
-		Commandes("wait 0.1");
-		Assert.Equal(new Vector3(4f, 1f, 5f), Trouver("Sol").transform.localScale);
 
 		Commandes("click ToggleTerrainLibre", "set InputLargeurPF 6", "call InputLargeurPF Sol.changeLargeurPF 6");
 		Assert.Equal(Vector3.zero, Trouver("Sol").transform.position);
 		Assert.True(Trouver<InputField>("InputLongueurPF").interactable);
 		Assert.True(Trouver("FlecheLongueur").activeSelf);
-		Assert.Equal(new Vector3(6f, 1f, 5f), Trouver("Sol").transform.localScale);
+		Assert.Equal(new Vector3(6f, 1f, 10.5f), Trouver("Sol").transform.localScale);
 	}
 
 	[Fact]
