@@ -8,7 +8,7 @@ using StbImageWriteSharp;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None, LeftShift, RightShift }
+	public enum KeyCode { LeftShift, RightShift }
 
 	public static class Input
 	{
@@ -186,7 +186,7 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer { }
 
-	public enum TextureFormat { RGB24, RGBA32 }
+	public enum TextureFormat { RGB24 }
 
 	public class Texture : Object
 	{

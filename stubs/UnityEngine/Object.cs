@@ -18,9 +18,6 @@ namespace UnityEngine
 		public static bool operator ==(Object a, Object b) => Nul(a) || Nul(b) ? Nul(a) && Nul(b) : ReferenceEquals(a, b);
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public static implicit operator bool(Object o) => !Nul(o);
-		public override bool Equals(object o) => ReferenceEquals(this, o);
-		public override int GetHashCode() => base.GetHashCode();
-		public override string ToString() => name + " (" + GetType().Name + ")";
 
 		public static void Destroy(Object o) => PlayerLoop.aDetruire.Add(o);
 		public static void DestroyImmediate(Object o) => PlayerLoop.Detruire(o);
@@ -156,7 +153,6 @@ namespace UnityEngine
 		public Vector3 position { get => par == null ? posLocale : par.TransformPoint(posLocale); set => posLocale = par == null ? value : par.InverseTransformPoint(value); }
 		public Quaternion rotation { get => par == null ? rotLocale : par.rotation * rotLocale; set => rotLocale = par == null ? value : Quaternion.Inverse(par.rotation) * value; }
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-		public Vector3 forward => rotation * Vector3.forward;
 
 		public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 
