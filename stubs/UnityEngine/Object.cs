@@ -79,16 +79,7 @@ namespace UnityEngine
 				Collecter(enfant.gameObject, inactifs, liste);
 		}
 
-		public static GameObject Find(string name)
-		{
-			foreach (GameObject racine in PlayerLoop.racines.ToArray())
-			{
-				GameObject g = racine.GetComponentsInChildren<Transform>().Select(t => t.gameObject).FirstOrDefault(o => o.name == name);
-				if (g != null)
-					return g;
-			}
-			return null;
-		}
+		public static GameObject Find(string name) => PlayerLoop.Actifs<Transform>().Select(t => t.gameObject).FirstOrDefault(o => o.name == name);
 	}
 
 	public class Component : Object
