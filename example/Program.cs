@@ -95,9 +95,12 @@ public static class Hote
 		{
 			PlayerLoop.Erreur(e.InnerException);
 		}
-		PlayerLoop.MouseUp(Input.mousePosition);
-		PlayerLoop.Frame();
-		PlayerLoop.PointerOverUI = false;
+		finally
+		{
+			PlayerLoop.MouseUp(Input.mousePosition);
+			PlayerLoop.Frame();
+			PlayerLoop.PointerOverUI = false;
+		}
 	}
 
 	static void Appeler(GameObject controle, string composantMethode, string valeur)

@@ -1,5 +1,6 @@
 // The host's part of the Unity scene: builds in code the objects that the scripts use, wired as the scene would be,
 // and registers the placeholder art (blank modules and pictures) in Resources.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -233,7 +234,7 @@ public static class Scene
 		menuAffichage.AddComponent<Animation>();
 		menuAffichage.AddComponent<CanvasGroup>();
 		foreach (string nom in new[] { "ToggleMenuAffichage", "ToggleZoneSecu", "ToggleZoneElan", "ToggleZoneRecep", "ToggleGabaritsGlobal", "ToggleFlechesGlobal" })
-			Ajouter<Toggle>(nom, menuAffichage.transform).isOn = nom != "ToggleFlechesGlobal";
+			Ajouter<Toggle>(nom, menuAffichage.transform).isOn = nom != "ToggleFlechesGlobal" && nom != "ToggleMenuAffichage";
 		scriptAccueil.boutonsHeader = boutons.gameObject;
 		scriptAccueil.infosHeader = infosHeader.gameObject;
 		scriptAccueil.deroulantsHeader = deroulants.gameObject;
@@ -252,10 +253,12 @@ public static class Scene
 		CanvasGroup canvasMenuRond = Ajouter<CanvasGroup>("CanvasMenuRond", null);
 		global.canvasMenuRond = canvasMenuRond;
 		Transform menuRond = Objet("MenuRond", canvasMenuRond.transform).transform;
-		menuRond.gameObject.AddComponent<Animation>();
+		Animation animRond = menuRond.gameObject.AddComponent<Animation>();
+		animRond.echellesFinales["AnimationMasquer"] = new Vector3(0.25f, 0.25f, 1f);
+		animRond.echellesFinales["AnimationAfficher"] = Vector3.one;
 		dragRond poignee = Ajouter<dragRond>("PoigneeMenuRond", menuRond);
 		poignee.scriptSelection = rectangle;
-		poignee.gameObject.AddComponent<doubleClickRondNewBehaviourScript>().animMasquer = menuRond.GetComponent<Animation>();
+		poignee.gameObject.AddComponent<doubleClickRondNewBehaviourScript>().animMasquer = animRond;
 		Button fermer = Ajouter<Button>("BtnFermerMenu", menuRond, false);
 		global.btnFermerMenu = fermer;
 		Transform panelSelection = Objet("PanelSelection", canvasMenuRond.transform).transform;
@@ -395,7 +398,51 @@ public static class Scene
 		import.panneauSliders = sliders;
 		import.scriptglobal = global;
 		global.panneauSliders = sliders;
+
+		// Les listeners persistants que la scène Unity donne aux boutons et aux toggles
+		Bouton("BoutonNouveauProjet", scriptAccueil.nouveauProjet);
+		Bouton("BoutonOuvrirProjet", scriptAccueil.ouvrirProjet);
+		Bouton("BoutonOubliCode", scriptAccueil.oubliCode);
+		Bouton("BoutonValiderInfos", save.saveProject);
+		Bouton("BoutonValiderCode", () => save.testCode(true));
+		Bouton("BoutonRenvoiCode", save.renvoiCodeProject);
+		Bouton("BoutonOuvrir", () => save.testCode(false));
+		Bouton("BoutonRappel", save.recoverCode);
+		Bouton("BoutonSauvegarder", save.sauvegardeProjet);
+		Bouton("BoutonSauvegarderQuitter", global.switchSaveAndQuit, save.sauvegardeProjet);
+		Bouton("BoutonScreenshot", capture.takeScreenshot);
+		Bouton("BoutonPleinEcran", global.swithGlobal);
+		Bouton("BoutonQuitter", global.QuitterAppli);
+		Bouton("BoutonRecommencer", global.restartGame);
+		Bouton("BoutonImageFond", import.openBrowser);
+		Bouton("BoutonMasquerGrille", planGrille.GetComponent<grille>().hideGrid);
+		Bouton("BoutonFermerDemo3D", modules.fermerMenu3D);
+		Bouton("BoutonSupprimer", global.supprimerSelection);
+		Bouton("BoutonDupliquer", global.dupliquerSelection);
+		Bouton("BoutonDeplacement", () => global.switchModeDeplacement(true));
+		Bouton("BoutonRotation", () => global.switchModeDeplacement(false));
+		Bouton("BoutonInfoProduit", global.afficheInfoProduit);
+		Bouton("BoutonEnvoyerMail", save.sendEmail);
+		Bouton("BoutonVoirImage", capture.popUpImage);
+		Bascule("Toggle3D", global.switchCamera);
+		Bascule("ToggleMenuAffichage", menuAffichage.GetComponent<OpenCloseMenus>().lancerAnim);
+		Bascule("ToggleZoneSecu", global.majZoneSecuGlobal);
+		Bascule("ToggleZoneElan", global.majZoneElanGlobal);
+		Bascule("ToggleZoneRecep", global.majZoneRecepGlobal);
+		Bascule("ToggleGabaritsGlobal", global.majGabaritGlobal);
+		Bascule("ToggleFlechesGlobal", global.majFlecheGlobal);
+		Bascule("ToggleFacile", difficultes.switchEasy);
+		Bascule("ToggleMoyen", difficultes.switchMedium);
+		Bascule("ToggleDifficile", difficultes.switchHard);
 	}
+
+	static void Bouton(string nom, params Action[] actions)
+	{
+		foreach (Action action in actions)
+			objets[nom].GetComponent<Button>().onClick.AddListener(action);
+	}
+
+	static void Bascule(string nom, Action<bool> action) => objets[nom].GetComponent<Toggle>().onValueChanged.AddListener(action);
 
 	// Module de remplacement : 3 m x 2 m x 1 m, tourné (-90, 0, 0) comme les modèles importés (l'axe y local est sa longueur)
 	static GameObject Module(string reference)

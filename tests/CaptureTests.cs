@@ -12,7 +12,7 @@ public class CaptureTests : Jeu
 	public void CaptureEnvoyeeAuServeurPuisMailee()
 	{
 		accueil.ville = "Paris";
-		Commandes("call BoutonScreenshot screenshot.takeScreenshot");
+		Commandes("click BoutonScreenshot");
 		Assert.False(Trouver("CanvasHeader").activeSelf);
 		Assert.Equal(1f, Trouver<CanvasGroup>("Cartouche").alpha);
 		Assert.Equal(Camera.main, Trouver<Canvas>("CanvasCartouche").worldCamera);
@@ -24,13 +24,13 @@ public class CaptureTests : Jeu
 		Texture2D image = new WWW(savePHP.lastScreenshotURL).texture;
 		Assert.Equal((1920, 1200), (image.width, image.height));
 
-		Commandes("set InputEmail client.example.org", "call InputEmail savePHP.majEmail client.example.org", "call BoutonEnvoyerMail savePHP.sendEmail");
+		Commandes("set InputEmail client.example.org", "call InputEmail savePHP.majEmail client.example.org", "click BoutonEnvoyerMail");
 		Assert.True(Trouver("PanelMailERROR").activeSelf);
 		Assert.DoesNotContain("MAIL", sortie.ToString());
-		Commandes("set InputEmail client@example.org", "call InputEmail savePHP.majEmail client@example.org", "call BoutonEnvoyerMail savePHP.sendEmail", "wait 0.02");
+		Commandes("set InputEmail client@example.org", "call InputEmail savePHP.majEmail client@example.org", "click BoutonEnvoyerMail", "wait 0.02");
 		Assert.True(Trouver("PanelMailOK").activeSelf);
 		Assert.Contains("MAIL à client@example.org : votre projet Roller 3D à Paris, image " + savePHP.lastScreenshotURL, sortie.ToString());
-		Commandes("call BoutonVoirImage screenshot.popUpImage");
+		Commandes("click BoutonVoirImage");
 		Assert.Contains("OpenURL " + savePHP.lastScreenshotURL, sortie.ToString());
 	}
 
@@ -45,7 +45,7 @@ public class CaptureTests : Jeu
 			Administration();
 			accueil.CodePostal = "75011";
 			accueil.telephone = 612345678;
-			Commandes("call BoutonScreenshot screenshot.takeScreenshot", "wait 0.02");
+			Commandes("click BoutonScreenshot", "wait 0.02");
 			string fichier = Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments) + "/Roller-3D/").Single();
 			Assert.Matches(@"/75011-33612345678--\d\d-\d\d-\d{4}--a--\d\dh\d\dmn\d\ds\.png$", fichier);
 			Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(fichier).Take(4));
@@ -60,7 +60,7 @@ public class CaptureTests : Jeu
 	[Fact]
 	public void ImageDeFondRefuseeAuClient()
 	{
-		Commandes("call Toggle3D Global.switchCamera true", "call BoutonImageFond importTexture.openBrowser");
+		Commandes("click Toggle3D", "click BoutonImageFond");
 		Assert.True(Trouver("PanneauAlerteFond").activeSelf);
 		Assert.Equal(1f, Trouver<CanvasGroup>("CanvasAlertes").alpha);
 		Assert.False(Trouver<Image>("ImageFond").enabled);
@@ -73,7 +73,7 @@ public class CaptureTests : Jeu
 		string chemin = Path.Combine(Directory.CreateTempSubdirectory().FullName, "fond.png");
 		File.WriteAllBytes(chemin, new Texture2D(40, 30).EncodeToPNG());
 		Console.SetIn(new StringReader(chemin + "\n\n"));
-		Commandes("call Toggle3D Global.switchCamera true", "call BoutonImageFond importTexture.openBrowser", "wait 0.02");
+		Commandes("click Toggle3D", "click BoutonImageFond", "wait 0.02");
 		Image fond = Trouver<Image>("ImageFond");
 		Assert.True(fond.enabled);
 		Assert.Equal(new Rect(0f, 0f, 40f, 30f), fond.sprite.rect);
@@ -83,12 +83,12 @@ public class CaptureTests : Jeu
 		Commandes("call SliderHauteur importTexture.changeHauteurCamera 20");
 		Assert.Equal(60f, Trouver("Camera3D").transform.position.y, 3);
 		Assert.Equal(20f, Trouver("CibleCamera").transform.position.y);
-		Commandes("call BoutonImageFond importTexture.openBrowser");
+		Commandes("click BoutonImageFond");
 		Assert.Equal(Composant<importTexture>().pixelBleu, fond.sprite);
 		Assert.False(Trouver("PanneauSliders").activeSelf);
 
 		Trouver<Camera>("Camera3D").fieldOfView = 30f;
-		Commandes("call BoutonImageFond importTexture.openBrowser");
+		Commandes("click BoutonImageFond");
 		Assert.Equal(45f, Camera.main.fieldOfView);
 		Assert.False(Global.bBloquerCamera);
 	}

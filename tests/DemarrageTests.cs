@@ -8,7 +8,7 @@ public class DemarrageTests : Jeu
 	public void FormulaireAccueilValideSeulementQuandToutConcorde()
 	{
 		Button valider = Trouver<Button>("BoutonValiderInfos");
-		Commandes("call BoutonNouveauProjet accueil.nouveauProjet", "call InputTelephoneInternational accueil.testerInternationalTel 32",
+		Commandes("click BoutonNouveauProjet", "call InputTelephoneInternational accueil.testerInternationalTel 32",
 			"set InputTelephone 61234567", "call InputTelephone accueil.testerPhone 61234567", "set InputCP 1000", "call InputCP accueil.testerCP 1000");
 		Assert.False(valider.interactable);
 		Commandes("set InputVille Bruxelles", "call InputVille accueil.entrerVille Bruxelles");
@@ -27,7 +27,7 @@ public class DemarrageTests : Jeu
 	[Fact]
 	public void FormulaireAccueilVideUnCodePostalFauxSansValeurPrecedente()
 	{
-		Commandes("call BoutonNouveauProjet accueil.nouveauProjet", "set InputCP 7501", "call InputCP accueil.testerCP 7501");
+		Commandes("click BoutonNouveauProjet", "set InputCP 7501", "call InputCP accueil.testerCP 7501");
 		Assert.Equal("", Trouver<InputField>("InputCP").text);
 		Assert.Equal("0", accueil.CodePostal);
 	}
@@ -47,10 +47,10 @@ public class DemarrageTests : Jeu
 		Assert.Equal(2, Global.moduleSelec);
 
 		GameObject facile = Trouver("ToggleChoix-0-9");
-		Commandes("call ToggleFacile switchDifficulteNewBehaviourScript.switchEasy false");
+		Commandes("click ToggleFacile");
 		Assert.False(facile.activeSelf);
 		Assert.True(Trouver("ToggleChoix-1-8").activeSelf);
-		Commandes("call ToggleFacile switchDifficulteNewBehaviourScript.switchEasy true");
+		Commandes("click ToggleFacile");
 		Assert.True(facile.activeSelf);
 
 		Commandes("click BtnFermerMenu");
@@ -76,7 +76,7 @@ public class DemarrageTests : Jeu
 
 		Commandes("click ToggleChoix-2-2");
 		Assert.False(Trouver("Demo3D").activeSelf);
-		Commandes("click ToggleChoix-1-1", "call BoutonFermerDemo3D Modules.fermerMenu3D");
+		Commandes("click ToggleChoix-1-1", "click BoutonFermerDemo3D");
 		Assert.False(Trouver("Demo3D").activeSelf);
 		Assert.Null(Modules.toggleSelecActu);
 	}

@@ -67,9 +67,9 @@ public abstract class Jeu
 
 	protected static string CreerProjet()
 	{
-		Commandes("call BoutonNouveauProjet accueil.nouveauProjet", "set InputTelephone 612345678", "call InputTelephone accueil.testerPhone 612345678",
+		Commandes("click BoutonNouveauProjet", "set InputTelephone 612345678", "call InputTelephone accueil.testerPhone 612345678",
 			"set InputCP 75011", "call InputCP accueil.testerCP 75011", "set InputVille Paris", "call InputVille accueil.entrerVille Paris",
-			"call BoutonValiderInfos savePHP.saveProject");
+			"click BoutonValiderInfos");
 		return Composant<savePHP>().codeProjet;
 	}
 

@@ -17,7 +17,7 @@ public class ProjetTests : Jeu
 		Assert.Equal("Paris - 75011", Trouver<Text>("CartoucheVilleCP").text);
 		Assert.Equal("75011", Trouver<InputField>("InputFieldCPHeader").text);
 
-		Commandes("set InputCodeSMS " + code, "call BoutonValiderCode savePHP.testCode true");
+		Commandes("set InputCodeSMS " + code, "click BoutonValiderCode");
 		Assert.False(Trouver("CanvasAccueil").activeSelf);
 		Assert.True(Trouver("BoutonsHeader").activeSelf);
 	}
@@ -26,7 +26,7 @@ public class ProjetTests : Jeu
 	public void RenvoyerLeCode()
 	{
 		string code = CreerProjet();
-		Commandes("call BoutonRenvoiCode savePHP.renvoiCodeProject", "wait 0.02");
+		Commandes("click BoutonRenvoiCode", "wait 0.02");
 		Assert.Equal(2, Regex.Matches(sortie.ToString(), "votre code Roller 3D est " + code).Count);
 		Assert.False(Trouver("BoutonRenvoiCode").activeSelf);
 	}
@@ -36,10 +36,10 @@ public class ProjetTests : Jeu
 	{
 		string code = CreerProjet();
 		Composant<Global>().restartGame();
-		Commandes("wait 0.02", "call BoutonOuvrirProjet accueil.ouvrirProjet", "call BoutonOubliCode accueil.oubliCode",
-			"set InputRappelTel 612345678", "set InputRappelCP 75011", "call BoutonRappel savePHP.recoverCode", "wait 0.02");
+		Commandes("wait 0.02", "click BoutonOuvrirProjet", "click BoutonOubliCode",
+			"set InputRappelTel 612345678", "set InputRappelCP 75011", "click BoutonRappel", "wait 0.02");
 		Assert.Equal(2, Regex.Matches(sortie.ToString(), "votre code Roller 3D est " + code).Count);
-		Commandes("set InputRappelCP 13000", "call BoutonRappel savePHP.recoverCode", "wait 0.02");
+		Commandes("set InputRappelCP 13000", "click BoutonRappel", "wait 0.02");
 		Assert.Equal(2, Regex.Matches(sortie.ToString(), "SMS au").Count);
 	}
 
@@ -47,9 +47,9 @@ public class ProjetTests : Jeu
 	public void SauvegarderLeProjet()
 	{
 		string code = CreerProjet();
-		Commandes("set InputCodeSMS " + code, "call BoutonValiderCode savePHP.testCode true");
+		Commandes("set InputCodeSMS " + code, "click BoutonValiderCode");
 		Inserer(0, 3);
-		Commandes("set InputLargeurPF 12.5", "call InputLargeurPF Sol.changeLargeurPF 12.5", "call BoutonSauvegarder savePHP.sauvegardeProjet", "wait 0.02");
+		Commandes("set InputLargeurPF 12.5", "call InputLargeurPF Sol.changeLargeurPF 12.5", "click BoutonSauvegarder", "wait 0.02");
 		Assert.EndsWith(" .rev1", Trouver<Text>("CartoucheCodeProjet").text);
 		Assert.True(Trouver("AlerteSave").activeSelf);
 		Assert.Equal(1f, Trouver<CanvasGroup>("CanvasAlertes").alpha);
@@ -62,8 +62,7 @@ public class ProjetTests : Jeu
 	public void SauvegarderEtQuitter()
 	{
 		string code = CreerProjet();
-		Commandes("set InputCodeSMS " + code, "call BoutonValiderCode savePHP.testCode true", "call BoutonSauvegarderQuitter Global.switchSaveAndQuit",
-			"call BoutonSauvegarderQuitter savePHP.sauvegardeProjet");
+		Commandes("set InputCodeSMS " + code, "click BoutonValiderCode", "click BoutonSauvegarderQuitter");
 		Assert.True(Trouver("AlerteSaveEtQuit").activeSelf);
 		Assert.False(Trouver("AlerteSave").activeSelf);
 		Assert.True(PlayerLoop.QuitRequested);
@@ -74,18 +73,18 @@ public class ProjetTests : Jeu
 	public void OuvrirUnProjetParSonCode()
 	{
 		string code = CreerProjet();
-		Commandes("set InputCodeSMS " + code, "call BoutonValiderCode savePHP.testCode true");
+		Commandes("set InputCodeSMS " + code, "click BoutonValiderCode");
 		Inserer(0, 1);
 		objet[] m = Modules3D();
 		m[1].transform.RotateAround(m[1].transform.position, Vector3.up, 90f);
 		m[1].switchCarrenage(true);
-		Commandes("set InputLongueurPF 7", "call InputLongueurPF Sol.changeLongueurPF 7", "call BoutonSauvegarder savePHP.sauvegardeProjet");
+		Commandes("set InputLongueurPF 7", "call InputLongueurPF Sol.changeLongueurPF 7", "click BoutonSauvegarder");
 		Composant<Global>().restartGame();
-		Commandes("wait 0.02", "call BoutonOuvrirProjet accueil.ouvrirProjet", "set InputCodeSecret 000000", "call BoutonOuvrir savePHP.testCode false");
+		Commandes("wait 0.02", "click BoutonOuvrirProjet", "set InputCodeSecret 000000", "click BoutonOuvrir");
 		Assert.Contains("ECHEC", sortie.ToString());
 		Assert.True(Trouver("PanneauOuvrir").activeSelf);
 
-		Commandes("set InputCodeSecret " + code, "call BoutonOuvrir savePHP.testCode false", "wait 0.1");
+		Commandes("set InputCodeSecret " + code, "click BoutonOuvrir", "wait 0.1");
 		Assert.Equal("Paris - 75011", Trouver<Text>("CartoucheVilleCP").text);
 		Assert.Equal(612345678, accueil.telephone);
 		Assert.Equal(new Vector3(10f, 1f, 7f), Trouver("Sol").transform.localScale);

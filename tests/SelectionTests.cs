@@ -36,15 +36,16 @@ public class SelectionTests : Jeu
 		Assert.False(m[0].GetComponentInChildren<zoneSecu>(true).gameObject.activeSelf);
 		Assert.False(m[1].GetComponentInChildren<carrenage>(true).gameObject.activeSelf);
 
-		Commandes("call ToggleZoneElan Global.majZoneElanGlobal false");
+		Commandes("click ToggleZoneElan");
 		Assert.False(m[1].GetComponentInChildren<zoneElan>(true).gameObject.activeSelf);
 		Assert.True(m[1].GetComponentInChildren<zoneSecu>(true).gameObject.activeSelf);
-		Commandes("call ToggleGabaritsGlobal Global.majGabaritGlobal true", "call ToggleFlechesGlobal Global.majFlecheGlobal false");
+		Commandes("click ToggleGabaritsGlobal");
+		Assert.False(m[1].GetComponentInChildren<zoneSecu>(true).gameObject.activeSelf);
+		Commandes("click ToggleGabaritsGlobal", "click ToggleFlechesGlobal");
 		Assert.True(m[0].GetComponentInChildren<zoneSecu>(true).gameObject.activeSelf);
 		Assert.False(m[0].GetComponentInChildren<zoneElan>(true).gameObject.activeSelf);
-		Assert.False(m[0].GetComponentInChildren<fleche>(true).gameObject.activeSelf);
+		Assert.True(m[1].GetComponentInChildren<fleche>(true).gameObject.activeSelf);
 		Assert.True(Trouver<Toggle>("ToggleGabarit").isOn);
-		Assert.False(Trouver<Toggle>("ToggleFleche").isOn);
 	}
 
 	[Fact]
@@ -54,7 +55,7 @@ public class SelectionTests : Jeu
 		objet[] m = Modules3D();
 		m[1].transform.RotateAround(m[1].transform.position, Vector3.up, 90f);
 		Selectionner(m[0], m[1]);
-		Commandes("call BoutonDupliquer Global.dupliquerSelection");
+		Commandes("click BoutonDupliquer");
 		objet[] copies = Global.listeObjetsSelectionnes.ToArray();
 		Assert.Equal(5, Modules3D().Length);
 		Assert.Equal(2, copies.Length);
@@ -62,7 +63,7 @@ public class SelectionTests : Jeu
 		Assert.Equal(new Vector3(0f, 0f, 30f), copies.Single(c => c.reference == "95373.05").transform.position);
 		Assert.Equal(new Vector3(30f, 0f, 30f), copies.Single(c => c.reference == "95373.20").transform.position);
 
-		Commandes("call BoutonSupprimer Global.supprimerSelection");
+		Commandes("click BoutonSupprimer");
 		Assert.Equal(3, Modules3D().Length);
 		Assert.False(Trouver("MenuContextuel").activeSelf);
 		Assert.Empty(Global.listeObjetsSelectionnes);
@@ -95,7 +96,7 @@ public class SelectionTests : Jeu
 	{
 		Inserer(8);
 		Selectionner(Modules3D());
-		Commandes("call BoutonInfoProduit Global.afficheInfoProduit", "call ToggleCarrenage aides.afficheCarrenage");
+		Commandes("click BoutonInfoProduit", "call ToggleCarrenage aides.afficheCarrenage");
 		Assert.Equal("Ref. 95360.05", Trouver<Text>("RefInfoProduit").text);
 		Assert.Equal("MODULE Double Vague", Trouver<Text>("NomInfoProduit").text);
 		Assert.Equal(Resources.Load<Sprite>("3D/Pictos/95360.05"), Trouver<Image>("ImageInfoProduit").sprite);

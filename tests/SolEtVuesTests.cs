@@ -60,7 +60,7 @@ public class SolEtVuesTests : Jeu
 	{
 		Inserer(0);
 		Selectionner(Modules3D());
-		Commandes("click BoutonRampes", "call Toggle3D Global.switchCamera true");
+		Commandes("click BoutonRampes", "click Toggle3D");
 		Assert.Equal(Trouver<Camera>("Camera3D"), Camera.main);
 		Assert.Equal(Camera.main, VectorLine.canvasCamera);
 		Assert.True(Trouver("CanvasBackground").activeSelf);
@@ -71,7 +71,7 @@ public class SolEtVuesTests : Jeu
 		Assert.False(Trouver<MenuRond>("BoutonRampes").Etat);
 		Assert.Empty(Global.listeObjetsSelectionnes);
 
-		Commandes("call Toggle3D Global.switchCamera false");
+		Commandes("click Toggle3D");
 		Assert.Equal(Trouver<Camera>("Camera2D"), Camera.main);
 		Assert.True(Trouver<MeshRenderer>("Grille").enabled);
 		Assert.Equal(1f, Trouver<CanvasGroup>("CanvasMenuRond").alpha);
@@ -81,7 +81,7 @@ public class SolEtVuesTests : Jeu
 	[Fact]
 	public void EnTeteVilleCodePostalEtMenus()
 	{
-		Commandes("call BoutonValiderCode accueil.ouvrirAppli", "set InputFieldCPHeader 69001", "call InputFieldCPHeader Global.MajCP 69001",
+		Commandes("set InputCodeSMS " + CreerProjet(), "click BoutonValiderCode", "set InputFieldCPHeader 69001", "call InputFieldCPHeader Global.MajCP 69001",
 			"set InputFieldVilleHeader Lyon", "call InputFieldVilleHeader Global.MajVille Lyon");
 		Assert.Equal("Lyon - 69001", Trouver<Text>("CartoucheVilleCP").text);
 		Assert.True(Composant<Global>().bCPVIlleMiodifie);
@@ -89,7 +89,9 @@ public class SolEtVuesTests : Jeu
 		Assert.Equal("69001", Trouver<InputField>("InputFieldCPHeader").text);
 		Assert.Equal("Lyon", Trouver<InputField>("InputFieldVilleHeader").text);
 
-		Commandes("call ToggleMenuAffichage OpenCloseMenus.lancerAnim false");
+		Commandes("click ToggleMenuAffichage");
+		Assert.Equal("AnimMenusDeroulants", Trouver<Animation>("MenuAffichage").playedClip);
+		Commandes("click ToggleMenuAffichage");
 		Assert.Equal("AnimMenusDeroulantsReverse", Trouver<Animation>("MenuAffichage").playedClip);
 		Assert.False(Trouver<CanvasGroup>("MenuAffichage").blocksRaycasts);
 	}
@@ -97,23 +99,23 @@ public class SolEtVuesTests : Jeu
 	[Fact]
 	public void PleinEcranRecommencerEtQuitter()
 	{
-		Commandes("call BoutonPleinEcran Global.swithGlobal");
+		Commandes("click BoutonPleinEcran");
 		Assert.True(Screen.fullScreen);
 		Assert.Equal(1920, Screen.width);
-		Commandes("call BoutonPleinEcran Global.swithGlobal");
+		Commandes("click BoutonPleinEcran");
 		Assert.False(Screen.fullScreen);
 		Assert.Equal(600, Screen.height);
 
 		Inserer(0);
 		Global.bEasy = false;
 		accueil.ville = "Lyon";
-		Commandes("call BoutonRecommencer Global.restartGame", "wait 0.02");
+		Commandes("click BoutonRecommencer", "wait 0.02");
 		Assert.Empty(Modules3D());
 		Assert.True(Global.bEasy);
 		Assert.Equal(string.Empty, accueil.ville);
 		Assert.Equal(27, Modules.listeNoms.Count);
 		Assert.True(Trouver("PanneauAccueil").activeInHierarchy);
-		Commandes("call BoutonQuitter Global.QuitterAppli");
+		Commandes("click BoutonQuitter");
 		Assert.True(PlayerLoop.QuitRequested);
 	}
 
@@ -123,7 +125,7 @@ public class SolEtVuesTests : Jeu
 		VectorLine ligne = (VectorLine)typeof(grille).GetField("gridLine", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Trouver<grille>("Grille"));
 		Assert.Equal(2000, ligne.points3.Length);
 		Assert.Equal(new Vector3(-250f, 0f, 250f), ligne.points3[1000]);
-		Commandes("call BoutonMasquerGrille grille.hideGrid");
+		Commandes("click BoutonMasquerGrille");
 		Assert.False(ligne.active);
 		Assert.Matches(@" ms \(\d+ fps\)$", PlayerLoop.Labels.Single());
 

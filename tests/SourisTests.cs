@@ -8,6 +8,9 @@ public class SourisTests : Jeu
 	[Fact]
 	public void ClicShiftClicEtClicSurLeSol()
 	{
+		Commandes("click Sol");
+		Assert.Contains("commande invalide", sortie.ToString());
+		Assert.False(Input.GetMouseButton(0));
 		Inserer(0, 1, 2);
 		objet[] m = Modules3D();
 		Souris("down", m[1].transform.position);
@@ -65,7 +68,7 @@ public class SourisTests : Jeu
 		m[2].transform.position = new Vector3(60f, 0f, 0f);
 		Souris("down", new Vector3(-15f, 0f, -20f));
 		Souris("up", new Vector3(15f, 0f, 35f));
-		Commandes("call BoutonDeplacement Global.switchModeDeplacement true");
+		Commandes("click BoutonDeplacement");
 		Souris("down", m[1].transform.position);
 		Souris("move", m[1].transform.position, 0f, 15f);
 		Souris("move", new Vector3(-20f, 0f, 50f), 0f, 15f);
@@ -96,7 +99,7 @@ public class SourisTests : Jeu
 		objet[] m = Modules3D();
 		Souris("down", new Vector3(-15f, 0f, -20f));
 		Souris("up", new Vector3(15f, 0f, 35f));
-		Commandes("call BoutonRotation Global.switchModeDeplacement false");
+		Commandes("click BoutonRotation");
 		Assert.True(Trouver("PictoRotation").activeSelf);
 		Assert.Equal(Camera.main.WorldToScreenPoint(new Vector3(0f, 0f, 15f)).y, Trouver("ParentPictos").transform.position.y, 3);
 		Souris("down", m[1].transform.position);
@@ -144,5 +147,9 @@ public class SourisTests : Jeu
 		Assert.Equal(new Vector3(100f, 60f, 0f), Trouver("MenuContextuel").transform.position);
 		Commandes("call PoigneeMenuRond dragRond.OnPointerEnter", "mouse down 100 120", "mouse up 100 120", "mouse down 100 120", "mouse up 100 120");
 		Assert.Equal("AnimationMasquer", Trouver<Animation>("MenuRond").playedClip);
+		Assert.True(Trouver("MenuRond").transform.localScale.x < 1f);
+		Commandes("mouse down 100 120", "mouse up 100 120", "mouse down 100 120", "mouse up 100 120");
+		Assert.Equal("AnimationAfficher", Trouver<Animation>("MenuRond").playedClip);
+		Assert.Equal(Vector3.one, Trouver("MenuRond").transform.localScale);
 	}
 }

@@ -252,10 +252,14 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		public string playedClip { get; private set; }
+		// L'échelle où la scène finit chaque clip (les clips sont de l'art : elle est posée d'un coup)
+		public Dictionary<string, Vector3> echellesFinales = new Dictionary<string, Vector3>();
 
 		public bool Play(string animation)
 		{
 			playedClip = animation;
+			if (echellesFinales.TryGetValue(animation, out Vector3 echelle))
+				transform.localScale = echelle;
 			return true;
 		}
 	}
