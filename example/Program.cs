@@ -10,7 +10,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 int i = Array.IndexOf(args, "--server");
-if (i >= 0)
+if (i >= 0 && i + 1 < args.Length)
 	Scene.url = args[i + 1].TrimEnd('/') + "/";
 Global.bAdmin = args.Contains("--admin");
 PlayerLoop.LoadScene(Scene.Construire);
@@ -66,7 +66,8 @@ public static class Hote
 					break;
 			}
 		}
-		catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is NullReferenceException)
+		catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is NullReferenceException
+			|| e is TargetException || e is InvalidCastException || e is TargetParameterCountException)
 		{
 			Console.WriteLine("commande invalide : " + ligne + " (" + e.Message + ")");
 		}

@@ -72,20 +72,27 @@ public class CaptureTests : Jeu
 		Administration();
 		string chemin = Path.Combine(Directory.CreateTempSubdirectory().FullName, "fond.png");
 		File.WriteAllBytes(chemin, new Texture2D(40, 30).EncodeToPNG());
-		Console.SetIn(new StringReader(chemin + "\n\n"));
+		File.WriteAllText(chemin + ".txt", "pas une image");
+		Console.SetIn(new StringReader(chemin + ".txt\n" + chemin + "\n" + chemin + "\n\n"));
 		Commandes("click Toggle3D", "click BoutonImageFond", "wait 0.02");
 		Image fond = Trouver<Image>("ImageFond");
+		Assert.False(fond.enabled);
+		Commandes("click BoutonImageFond", "wait 0.02");
 		Assert.True(fond.enabled);
+		Texture2D premiere = fond.sprite.texture;
 		Assert.Equal(new Rect(0f, 0f, 40f, 30f), fond.sprite.rect);
 		Assert.True(Trouver("PanneauSliders").activeSelf);
 		Assert.True(Trouver("TexteEffacer").activeSelf);
 
-		Commandes("call SliderHauteur importTexture.changeHauteurCamera 20");
+		Commandes("call SliderHauteur importTexture.changeHauteurCamera 20", "call SliderHauteur importTexture.changeHauteurCamera 20");
 		Assert.Equal(60f, Trouver("Camera3D").transform.position.y, 3);
 		Assert.Equal(20f, Trouver("CibleCamera").transform.position.y);
 		Commandes("click BoutonImageFond");
 		Assert.Equal(Composant<importTexture>().pixelBleu, fond.sprite);
 		Assert.False(Trouver("PanneauSliders").activeSelf);
+		Assert.Equal(80f, Trouver("Camera3D").transform.position.y, 3);
+		Commandes("click BoutonImageFond", "wait 0.02", "click BoutonImageFond");
+		Assert.True(premiere == null);
 
 		Trouver<Camera>("Camera3D").fieldOfView = 30f;
 		Commandes("click BoutonImageFond");

@@ -9,7 +9,12 @@ public class ProjetTests : Jeu
 	[Fact]
 	public void CreerUnProjetEtOuvrirLAppliAvecLeCodeRecuParSms()
 	{
-		string code = CreerProjet();
+		Composant<savePHP>().url = Scene.url + "absent/";
+		CreerProjet();
+		Assert.True(Trouver("PanneauInfos").activeSelf);
+		Composant<savePHP>().url = Scene.url;
+		Commandes("click BoutonValiderInfos");
+		string code = Composant<savePHP>().codeProjet;
 		Assert.Matches("^[0-9]{6}$", code);
 		Assert.Contains("SMS au +33612345678 : votre code Roller 3D est " + code, sortie.ToString());
 		Assert.True(Trouver("PanneauSMS").activeSelf);

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -8,8 +9,8 @@ public class SourisTests : Jeu
 	[Fact]
 	public void ClicShiftClicEtClicSurLeSol()
 	{
-		Commandes("click Sol");
-		Assert.Contains("commande invalide", sortie.ToString());
+		Commandes("click Sol", "call Sol capteurSnap.ToString", "call Sol Sol.modifCotesTerrain 1", "call Sol Transform.Rotate 1");
+		Assert.Equal(4, Regex.Matches(sortie.ToString(), "commande invalide").Count);
 		Assert.False(Input.GetMouseButton(0));
 		Inserer(0, 1, 2);
 		objet[] m = Modules3D();

@@ -11,7 +11,7 @@ using StbImageSharp;
 
 namespace UnityEngine
 {
-	public class WWW
+	public class WWW : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient();
 		readonly Task tache;
@@ -38,6 +38,8 @@ namespace UnityEngine
 		}
 
 		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
+
+		public void Dispose() => octets = new byte[0];
 
 		async Task Envoyer(HttpRequestMessage requete)
 		{

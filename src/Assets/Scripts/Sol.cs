@@ -181,7 +181,7 @@ public class Sol : MonoBehaviour {
 	{
 		if( largeur != string.Empty )
 		{
-			float valeur = float.Parse( largeur );
+			float.TryParse( largeur, out float valeur );
 			if( valeur >= minLargeurHauteur )
 			{
 				scriptGlobal.dimTerrainX	= valeur;
@@ -204,7 +204,7 @@ public class Sol : MonoBehaviour {
 	{
 		if( longueur != string.Empty )
 		{
-			float valeur = float.Parse( longueur );
+			float.TryParse( longueur, out float valeur );
 			if( valeur >= minLargeurHauteur )
 			{
 				scriptGlobal.dimTerrainY	= valeur;

@@ -16,10 +16,10 @@ public class accueil : MonoBehaviour {
 	public static int		telephone = 0;
 
 	private string 			phoneNumberRegex;
-	private string 			phoneNumberRegex9 = @"([1-7][0-9]{8})";
-	private string 			phoneNumberRegex8 = @"([1-7][0-9]{7})";
-	private string			CPRegex5 =	 @"([0-9]{5})";
-	private string			CPRegex4 =	 @"([0-9]{4})";
+	private string 			phoneNumberRegex9 = @"^([1-7][0-9]{8})$";
+	private string 			phoneNumberRegex8 = @"^([1-7][0-9]{7})$";
+	private string			CPRegex5 =	 @"^([0-9]{5})$";
+	private string			CPRegex4 =	 @"^([0-9]{4})$";
 	public	static string	international = "33";
 	public	static string	CodePostal = "0";
 	public 	static string	ville = string.Empty;
@@ -184,9 +184,9 @@ public class accueil : MonoBehaviour {
 		}
 		
 		if( from == "info" )
-			imputRappelTel.Select();
-		else
 			inputTelephone.Select();
+		else
+			imputRappelTel.Select();
 
 		testerTousChamps();
 	}

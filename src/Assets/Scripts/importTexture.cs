@@ -111,17 +111,19 @@ public class importTexture : MonoBehaviour
 		bActuAccessoireEffacable = false;
 		if (File.Exists(filePath))
 		{
-			bDejaAppliquee	= true;
-			monImageFond.enabled = true;
-			
 			WWW wwwImage = new WWW("file:///" + filePath);
 			
 			yield return wwwImage;
 
-			if ( wwwImage.texture != null )
-			{	
-				matexture	= wwwImage.texture;
+			if ( matexture != null )
+				Destroy( matexture );
+			matexture	= wwwImage.texture;
+			wwwImage.Dispose();
 
+			if ( matexture != null )
+			{	
+				bDejaAppliquee	= true;
+				monImageFond.enabled = true;
 			
 				monSprite 	= Sprite.Create( matexture, new Rect( 0.0f, 0.0f, matexture.width, matexture.height ), new Vector2( 0.5f, 0.5f ), 128 );
 				texteImporter.SetActive(false);
@@ -144,7 +146,7 @@ public class importTexture : MonoBehaviour
 	{
 		Vector3 posCible			= cibleCamera.transform.position;
 		Vector3 posCamera 			= cameraMain.transform.position;
-		float sauvHauteur			= posCamera.y - valeur;
+		float sauvHauteur			= posCamera.y + posCible.y - valeur;
 
 		cameraMain.transform.position		= new Vector3( posCamera.x, sauvHauteur,  posCamera.z );
 

@@ -351,6 +351,10 @@ public class savePHP : MonoBehaviour {
 		Debug.Log (urlEnvoyee);
 		Debug.Log(www.text);
 		string[] received_data = Regex.Split(www.text,"///");
+		if(received_data.Length < 3){
+			Global.bBloquerNouveau = false;
+			yield break;
+		}
 		bool  bValider = true;
 		if(received_data[1] == "true"){
 			bValider = false;
@@ -388,7 +392,7 @@ public class savePHP : MonoBehaviour {
 		yield return www;
 		Debug.Log (www.text + " , "+urlEnvoyee);
 		
-		if(www.text != "FAIL"){
+		if(www.text != "FAIL" && www.error == null){
 			Debug.Log(www.text);
 			accueil.id_projet = int.Parse(www.text);
 			if(bNouveau){
@@ -425,7 +429,7 @@ public class savePHP : MonoBehaviour {
 		yield return www;
 		Debug.Log (www.text);
 		
-		if(www.text != "FAIL"){
+		if(www.text != "FAIL" && www.error == null){
 			
 
 			string[] received_data = Regex.Split(www.text,"/-/");
@@ -476,7 +480,7 @@ public class savePHP : MonoBehaviour {
 		yield return www;
 		Debug.Log (www.text);
 		
-		if(www.text != "FAIL"){
+		if(www.text != "FAIL" && www.error == null){
 			
 			string[] received_data = Regex.Split(www.text,"/-/");
 			for(int i=0; i<received_data.Length; i++){

@@ -156,7 +156,7 @@ public class objet : MonoBehaviour
 					
 					
 					Vector3[] castEtDecal=CastRayAndDecal();
-					if(Global.listeObjetsSelectionnes.Count==1&&castEtDecal[0]!=Vector3.zero && castEtDecal[1]!=Vector3.zero){
+					if(Global.listeObjetsSelectionnes.Count==1&&(castEtDecal[0]!=Vector3.zero || castEtDecal[1]!=Vector3.zero)){
 						Vector3 posFenetre=Global.listeObjetsSelectionnes[0].transform.position;
 						posFenetre.x=castEtDecal[0].x;
 						posFenetre.z=castEtDecal[0].z;
@@ -193,7 +193,7 @@ public class objet : MonoBehaviour
 					if(Mathf.Abs(pasReel)>= pasRotation){
 						float reste = pasReel % pasRotation;
 						// Garder l'angle en mémoire
-						anglePrec = angle;
+						anglePrec = angle - reste;
 
 						for (int i = 0; i < Global.listeObjetsSelectionnes.Count; i++) {
 

@@ -71,6 +71,7 @@ public class takeScreenshot : MonoBehaviour
             Destroy(rt);
 
             byte[] bytes = screenShot.EncodeToPNG();
+            Destroy(screenShot);
             string filename = ScreenShotName(resWidth, resHeight);
 
             if(Global.bAdmin){
@@ -104,12 +105,14 @@ public class takeScreenshot : MonoBehaviour
         if (wscreen.error != null)
         {
             print(wscreen.error);
+            savePHP.lastScreenshotURL = string.Empty;
         }
         else
         {
             print("Finished Uploading Screenshot to" + wscreen.text);
             savePHP.lastScreenshotURL = wscreen.text;
         }
+        wscreen.Dispose();
 
         Debug.Log(String.Format("Took screenshot to: {0}", filename));
         takeHiResShot = false;
