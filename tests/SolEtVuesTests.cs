@@ -84,7 +84,7 @@ public class SolEtVuesTests : Jeu
 		Commandes("set InputCodeSMS " + CreerProjet(), "click BoutonValiderCode", "set InputFieldCPHeader 69001", "call InputFieldCPHeader Global.MajCP 69001",
 			"set InputFieldVilleHeader Lyon", "call InputFieldVilleHeader Global.MajVille Lyon");
 		Assert.Equal("Lyon - 69001", Trouver<Text>("CartoucheVilleCP").text);
-		Assert.True(Composant<Global>().bCPVIlleMiodifie);
+		Assert.True(Composant<Global>().bCPVilleModifie);
 		Commandes("set InputFieldCPHeader 690", "call InputFieldCPHeader Global.MajCP 690", "set InputFieldVilleHeader", "call InputFieldVilleHeader Global.MajVille");
 		Assert.Equal("69001", Trouver<InputField>("InputFieldCPHeader").text);
 		Assert.Equal("Lyon", Trouver<InputField>("InputFieldVilleHeader").text);

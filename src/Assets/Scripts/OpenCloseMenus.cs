@@ -9,13 +9,13 @@ public class OpenCloseMenus : MonoBehaviour {
 		canvasRaycast = transform.gameObject.GetComponent<CanvasGroup>();
 	}
 	
-	public void lancerAnim(bool toto)
+	public void lancerAnim(bool bOuvrir)
 	{
-		if (toto)
+		if (bOuvrir)
         	GetComponent<Animation>().Play("AnimMenusDeroulants");
 		else
 			GetComponent<Animation>().Play("AnimMenusDeroulantsReverse");
         if(canvasRaycast!=null)
-            canvasRaycast.blocksRaycasts=toto; 
+            canvasRaycast.blocksRaycasts=bOuvrir; 
 	}
 }

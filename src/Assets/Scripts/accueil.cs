@@ -43,7 +43,7 @@ public class accueil : MonoBehaviour {
 
 	public ArrayList resultat = new ArrayList();
 	public ArrayList resultat2 = new ArrayList();
-	public ArrayList resultat3 = new ArrayList();
+	public ArrayList modulesAInserer = new ArrayList();
 
 	void Start () 
 	{
@@ -340,7 +340,7 @@ public class accueil : MonoBehaviour {
 
 	public void rafficherModules()
 	{
-		foreach(string [] elt in resultat3){
+		foreach(string [] elt in modulesAInserer){
 		
 			objet monObj = scriptGlobal.insererObjet( int.Parse(elt[0]));	
 			monObj.transform.position = new Vector3(float.Parse(elt[1]), monObj.transform.position.y, float.Parse(elt[2]));
@@ -353,7 +353,7 @@ public class accueil : MonoBehaviour {
 
 		}
 
-		resultat3.Clear();
+		modulesAInserer.Clear();
 		conteneurAlerte.alpha = 0;
 		conteneurAlerte.interactable = false;
 		conteneurAlerte.blocksRaycasts = false;

@@ -71,7 +71,7 @@ public class importTexture : MonoBehaviour
 				if( bDejaAppliquee == false)
 				{
 					bloquerCamera( true );
-					UniFileBrowser.use.OpenFileWindow( LoadJPGPNG0 );
+					UniFileBrowser.use.OpenFileWindow( lancerLoadJPGPNG );
 				}
 				else
 				{
@@ -99,7 +99,7 @@ public class importTexture : MonoBehaviour
 	}
 
 
-	public void LoadJPGPNG0( string filePath )
+	public void lancerLoadJPGPNG( string filePath )
 	{
 		bloquerCamera( false );
 		StartCoroutine(LoadJPGPNG(filePath));

@@ -67,13 +67,13 @@ public class Global : MonoBehaviour
 
     public selecSol scriptSelecSol;
 
-    public static bool bREmplacementEnCours = false;
+    public static bool bRemplacementEnCours = false;
     public static bool bDetectionFrame = false;
 
     public GameObject conteneurObjets;
     public InputField inputCP;
     public InputField inputVille;
-    public bool bCPVIlleMiodifie;
+    public bool bCPVilleModifie;
 
     public Canvas CanvasBackground;
     public GameObject panneauSliders;
@@ -445,7 +445,7 @@ public class Global : MonoBehaviour
         int nbItems = listeObjetsSelectionnes.Count;
         if (nbItems > 0)
         {
-            bREmplacementEnCours = true;
+            bRemplacementEnCours = true;
             for (int i = nbItems - 1; i >= 0; i--)
             {
                 Debug.Log("ON TRAITE " + i);
@@ -689,7 +689,7 @@ public class Global : MonoBehaviour
         if (cp != string.Empty && cp.Length > 3 )
         {
             accueil.CodePostal = cp;
-            bCPVIlleMiodifie = true;
+            bCPVilleModifie = true;
             GameObject.Find("CartoucheVilleCP").GetComponent<Text>().text =accueil.ville+" - " + accueil.CodePostal;
         }
         else {
@@ -702,7 +702,7 @@ public class Global : MonoBehaviour
         if (ville != string.Empty && ville.Length < 100)
         {
             accueil.ville = ville;
-            bCPVIlleMiodifie = true;
+            bCPVilleModifie = true;
             GameObject.Find("CartoucheVilleCP").GetComponent<Text>().text =accueil.ville +" - " + accueil.CodePostal;
         }
         else
@@ -764,7 +764,7 @@ public class Global : MonoBehaviour
         bRotation = false;
         bBloquePropagation = false;
         bMode2D = true;
-        bREmplacementEnCours = false;
+        bRemplacementEnCours = false;
         bDetectionFrame = false;
         nbSave = 0;
 

@@ -10,10 +10,10 @@ public class doubleClickRondNewBehaviourScript : MonoBehaviour {
 	
 	public Animation animMasquer;
 	
-	dragRond scriptdragTest;
+	dragRond scriptDragRond;
 	// Use this for initialization
 	void Start () {
-		scriptdragTest = this.gameObject.GetComponent<dragRond>();
+		scriptDragRond = this.gameObject.GetComponent<dragRond>();
 		StartCoroutine("DetectTouchInput");
 	}
 	
@@ -23,7 +23,7 @@ public class doubleClickRondNewBehaviourScript : MonoBehaviour {
 	IEnumerator DetectTouchInput()
 	{
 		while(true){
-			if(scriptdragTest.bCurseurOn){
+			if(scriptDragRond.bCurseurOn){
 				float duration = 0f;
 				bool doubleClicked = false;
 				if (Input.GetMouseButtonDown(0))

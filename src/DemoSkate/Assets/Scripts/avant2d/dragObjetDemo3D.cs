@@ -65,11 +65,11 @@ public class dragObjetDemo3D : MonoBehaviour {
 	
 	public void onDrag(){
 		
-		Vector2 receptou = Input.mousePosition;
+		Vector2 posSouris = Input.mousePosition;
 		
 		
 
-		if( Vector2.Distance(precPosSouris,receptou) > 5){
+		if( Vector2.Distance(precPosSouris,posSouris) > 5){
 			
 			
 			angleInit.x = Objet3D.localEulerAngles.x;
@@ -88,18 +88,18 @@ public class dragObjetDemo3D : MonoBehaviour {
 			float limiteHaut = (height - 155) / 2;
 			
 			
-			float diffX = receptou.x - posBouton3D.x;
+			float diffX = posSouris.x - posBouton3D.x;
 			
 			
-			float diffY = receptou.y - posBouton3D.y;
+			float diffY = posSouris.y - posBouton3D.y;
 			float maxY = 0f;
 			float maxX = 0f;
 			
 			//le mouvement en rotation aleatoire cause de l'angle initial : resolu
 			
 
-			if(Mathf.Abs (receptou.x - precPosSouris.x) > 5){
-				maxX = ((5*Mathf.Abs (receptou.x - precPosSouris.x))/(receptou.x - precPosSouris.x));
+			if(Mathf.Abs (posSouris.x - precPosSouris.x) > 5){
+				maxX = ((5*Mathf.Abs (posSouris.x - precPosSouris.x))/(posSouris.x - precPosSouris.x));
 			}
 			
 
@@ -107,7 +107,7 @@ public class dragObjetDemo3D : MonoBehaviour {
 			Objet3D.Rotate(0f,maxY,-maxX,Space.World);
 			
 			
-			precPosSouris = receptou;
+			precPosSouris = posSouris;
 		}
 		
 		

@@ -19,7 +19,7 @@ public class savePHP : MonoBehaviour {
 	/// <summary>
 	/// structures des données
 	/// </summary>
-	private JSONObject j = new JSONObject (JSONObject.Type.OBJECT);
+	private JSONObject jModules = new JSONObject (JSONObject.Type.OBJECT);
 	private JSONObject jGrilles = new JSONObject (JSONObject.Type.OBJECT);
 	private JSONObject jPoteaux = new JSONObject (JSONObject.Type.OBJECT);
 	
@@ -151,7 +151,7 @@ public class savePHP : MonoBehaviour {
 		form.AddField("dimTerrainY",string.Empty + scriptGlobal.dimTerrainY);
 		form.AddField("bTerrainLibre",boolToInt(scriptGlobal.bTerrainLibre));
 		
-		if(scriptGlobal.bCPVIlleMiodifie){
+		if(scriptGlobal.bCPVilleModifie){
 			form.AddField ("cp",string.Empty+accueil.CodePostal);
 			form.AddField ("ville", string.Empty + accueil.ville);
 		}
@@ -180,7 +180,7 @@ public class savePHP : MonoBehaviour {
 	/// </summary>
 
 	public void saveModules(){
-		j.Clear ();
+		jModules.Clear ();
 		
 		
 		objet[] ComposantsSkatePark = conteneurObjets3D.GetComponentsInChildren<objet>();
@@ -188,7 +188,7 @@ public class savePHP : MonoBehaviour {
 		foreach (objet composant in ComposantsSkatePark){
 			
 			JSONObject composantDuJson = new JSONObject(JSONObject.Type.ARRAY);
-			j.Add (composantDuJson);
+			jModules.Add (composantDuJson);
 			composantDuJson.AddField ("indiceModule", composant.indiceObjet);
 			composantDuJson.AddField ("positionX", composant.transform.position.x);
 			composantDuJson.AddField ("positionY", composant.transform.position.z);
@@ -197,14 +197,14 @@ public class savePHP : MonoBehaviour {
 
 		}
 		
-		if(j.Count > 0){
+		if(jModules.Count > 0){
 			
 			urlEnvoyee = url + "saveModules.php";
 			
 			form = new WWWForm();
 			form.AddField("id_projet",accueil.id_projet);
 			
-			string ccA =j.Print(false);
+			string ccA =jModules.Print(false);
 			
 			form.AddField("Acc", ccA);
 			StartCoroutine(PostData());
@@ -557,7 +557,7 @@ public class savePHP : MonoBehaviour {
 				string[] monModAInserer = Regex.Split(received_data[i],"/-/");
 				
 				string[] tabModAInserer = new [] {monModAInserer[0],monModAInserer[1],monModAInserer[2],monModAInserer[3],monModAInserer[4]};
-				scriptAccueil.resultat3.Add(tabModAInserer);
+				scriptAccueil.modulesAInserer.Add(tabModAInserer);
 				
 			}
 			openGlobales();
@@ -622,11 +622,11 @@ public class savePHP : MonoBehaviour {
 		}
 		
 		else if(laquelle == 2){
-			string lasaUpdateDate = System.DateTime.Now.ToString("dd/MM/yyyy");
+			string lastUpdateDate = System.DateTime.Now.ToString("dd/MM/yyyy");
 			
 			Text textZone = GameObject.Find("CartoucheCodeProjet").GetComponent<Text>();
 			string precText =textZone.text;
-			textZone.text = precText + " du " + lasaUpdateDate + " .rev" + Global.nbSave;
+			textZone.text = precText + " du " + lastUpdateDate + " .rev" + Global.nbSave;
 			
 		}
 	}

@@ -88,10 +88,10 @@ public class selectionRectangle : MonoBehaviour {
 				if(Input.GetMouseButtonUp(0)){
 					Debug.Log ("bselec possible " + Global.bSelecPossible);
 					
-					if(!Demo3D.activeSelf && Global.bREmplacementEnCours){
+					if(!Demo3D.activeSelf && Global.bRemplacementEnCours){
 						Debug.Log ("ON FINALISE PAS");
 						Debug.Log ("compte : " + Global.listeObjetsSelectionnes.Count);
-						Global.bREmplacementEnCours = false;
+						Global.bRemplacementEnCours = false;
 					}
 					else{
 						Debug.Log("ON FINALISE !!!");
@@ -138,21 +138,21 @@ public class selectionRectangle : MonoBehaviour {
 			if((originalPos - posSureExterieur).magnitude > 0.5f){
 				
 				//recupere tous les objets parent
-				objet[] objetsSPF = conteneurObjets.GetComponentsInChildren<objet>();
+				objet[] tousObjets = conteneurObjets.GetComponentsInChildren<objet>();
 				
-				//si il y a activation d'un carrenage sur l'un des element de la sélection
-				bool testCarrenage = false;
+				//si l'un des elements est dans le cadre de sélection
+				bool bObjetSelectionne = false;
 				
 				//check for all objets selec if items had been selected
-				foreach(objet c in objetsSPF){
+				foreach(objet c in tousObjets){
 					bool resultCheckifdans = c.checkIfDansCadre(originalPos,Input.mousePosition);
 					
-					testCarrenage = testCarrenage?true:resultCheckifdans;
+					bObjetSelectionne = bObjetSelectionne?true:resultCheckifdans;
 				}
 				
 				
 				//refait le point
-				scriptglobal.majBoutons(testCarrenage);
+				scriptglobal.majBoutons(bObjetSelectionne);
 				
 				//finish rectangle selection
 				VectorLine.Destroy(ref selectionLine);

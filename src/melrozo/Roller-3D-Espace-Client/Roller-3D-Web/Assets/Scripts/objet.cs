@@ -157,10 +157,10 @@ public class objet : MonoBehaviour
 					
 					Vector3[] castEtDecal=CastRayAndDecal();
 					if(Global.listeObjetsSelectionnes.Count==1&&(castEtDecal[0]!=Vector3.zero || castEtDecal[1]!=Vector3.zero)){
-						Vector3 posFenetre=Global.listeObjetsSelectionnes[0].transform.position;
-						posFenetre.x=castEtDecal[0].x;
-						posFenetre.z=castEtDecal[0].z;
-						Global.listeObjetsSelectionnes[0].transform.position=posFenetre;
+						Vector3 posModule=Global.listeObjetsSelectionnes[0].transform.position;
+						posModule.x=castEtDecal[0].x;
+						posModule.z=castEtDecal[0].z;
+						Global.listeObjetsSelectionnes[0].transform.position=posModule;
 					}
 					else{
 						for (int i = 0; i < Global.listeObjetsSelectionnes.Count; i++) {
