@@ -345,10 +345,8 @@ public class accueil : MonoBehaviour {
 			objet monObj = scriptGlobal.insererObjet( int.Parse(elt[0]));	
 			monObj.transform.position = new Vector3(float.Parse(elt[1]), monObj.transform.position.y, float.Parse(elt[2]));
 			
-			Quaternion actu = monObj.transform.rotation;
-			actu.y =  float.Parse(elt[3]) ;
 			monObj.transform.rotation = Quaternion.Euler(-90, 0, 180.0f * float.Parse(elt[3]));
-			if(int.Parse(string.Empty+elt[4])==1)
+			if(int.Parse(elt[4])==1)
 				monObj.switchCarrenage( true );
 
 		}

@@ -721,8 +721,7 @@ public class Global : MonoBehaviour
     {
         if (!Screen.fullScreen)
         {
-            Resolution myRes = Screen.currentResolution;
-            Screen.SetResolution(myRes.width, Screen.currentResolution.height, true);
+            Screen.SetResolution(Screen.currentResolution.width, Screen.currentResolution.height, true);
 
         }
         else

@@ -435,7 +435,7 @@ public class Modules : MonoBehaviour {
 		icone.GetComponent<difficulte>().diff = listeNiveaux[i];
 		icone.GetComponent<Toggle>().group = panelActu.transform.GetChild(0).GetComponent<ToggleGroup>();
         
-        Sprite spriteChoix = (Sprite)Resources.Load<Sprite>("3D/Pictos/" + listeRefs[i]); // Resources folder with textures of menu
+        Sprite spriteChoix = Resources.Load<Sprite>("3D/Pictos/" + listeRefs[i]); // Resources folder with textures of menu
         icone.GetComponentsInChildren<Image>()[0].sprite = spriteChoix;
 
         imageTraitSelec[] traits = icone.transform.GetComponentsInChildren<imageTraitSelec>(true);

@@ -111,7 +111,6 @@ public class savePHP : MonoBehaviour {
 
 	
 	public void testCode(bool bNouveau){
-		bool bTest = bNouveau;
 		string codeTexte = GameObject.Find("TextCode").GetComponent<Text>().text;
 		
 		urlEnvoyee = url + "testCode.php";
@@ -120,7 +119,7 @@ public class savePHP : MonoBehaviour {
 		form = new WWWForm ();
 		form.AddField ("code",codeTexte);
 		form.AddField ("TEST","TESTOO");
-		StartCoroutine(PostDataCode(bTest));
+		StartCoroutine(PostDataCode(bNouveau));
 		
 	}
 	
@@ -204,9 +203,7 @@ public class savePHP : MonoBehaviour {
 			form = new WWWForm();
 			form.AddField("id_projet",accueil.id_projet);
 			
-			string ccA =jModules.Print(false);
-			
-			form.AddField("Acc", ccA);
+			form.AddField("Acc", jModules.Print(false));
 			StartCoroutine(PostData());
 		}
 	}
@@ -364,7 +361,7 @@ public class savePHP : MonoBehaviour {
 			codeProjet = received_data[2];
 		}
 		
-		accueil.id_projet = int.Parse(string.Empty + received_data[0]);
+		accueil.id_projet = int.Parse(received_data[0]);
 		majUI(0);
 		
 		scriptAccueil.validerInfos(bValider);

@@ -373,7 +373,7 @@ public class objet : MonoBehaviour
         
         if (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift))
         {
-            bSelec = ((bResult && !bSelec) || (bSelec && !bResult)) ? true : false;
+            bSelec = (bResult && !bSelec) || (bSelec && !bResult);
         }
         else
         {

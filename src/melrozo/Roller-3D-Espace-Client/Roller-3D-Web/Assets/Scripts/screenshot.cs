@@ -31,7 +31,7 @@ public class screenshot : MonoBehaviour {
 
 		canvaPanneaux.alpha = 0;
 
-        Camera.main.GetComponent<Camera>().backgroundColor = new Color(1f, 1f, 1f);
+        Camera.main.backgroundColor = new Color(1f, 1f, 1f);
 
         canvaCartouche.transform.parent.GetComponent<Canvas>().worldCamera = Camera.main;
 
@@ -52,7 +52,7 @@ public class screenshot : MonoBehaviour {
         PanneauAlertes.interactable = true;
         PanneauAlertes.blocksRaycasts = true;
 
-        Camera.main.GetComponent<Camera>().backgroundColor = new Color(115f / 255f, 175f / 255f, 213f / 255f);
+        Camera.main.backgroundColor = new Color(115f / 255f, 175f / 255f, 213f / 255f);
         
         if (Global.bAdmin)
         {
